@@ -28,14 +28,14 @@ public class AudioSystem : Singleton<AudioSystem>
 
     public void Init(SettingsData settingsData)
     {
-        // Any mode other than Off or OnSound leaves that volume as it is.
+        // Any mode other than Off or On leaves that volume as it is.
         if (settingsData.musicMode == AudioMode.Off) AudioSystem.Instance.MuteMusic();
 
-        if (settingsData.musicMode == AudioMode.OnSound) AudioSystem.Instance.UnMuteMusic();
+        if (settingsData.musicMode == AudioMode.On) AudioSystem.Instance.UnMuteMusic();
 
         if (settingsData.sfxsMode == AudioMode.Off) AudioSystem.Instance.MuteSFXs();
 
-        if (settingsData.sfxsMode == AudioMode.OnSound) AudioSystem.Instance.UnMuteSFXs();
+        if (settingsData.sfxsMode == AudioMode.On) AudioSystem.Instance.UnMuteSFXs();
     }
 
     public AudioSourceController PlayAudioClip(string audioClipName, AudioLayer audioLayer, bool stopCurrentAudioClip = false)

@@ -108,3 +108,44 @@ public enum LaunchMode
 	Test,
 	Tutorial
 }
+
+/// <summary>
+/// Order matches the vehicle prefabs; the starter vehicle comes first.
+/// </summary>
+public enum VehicleType
+{
+	Travis,
+	Bull,
+	Tiger,
+	Chopper
+}
+
+/// <summary>
+/// Tags of the collectable items on the tracks.
+/// </summary>
+public enum TagType
+{
+	Checkpoint,
+	FinalCheckpoint
+}
+
+public enum Direction
+{
+	Left,
+	Right,
+	Up,
+	Down
+}
+
+public enum UserType
+{
+	Unregistered,
+	Facebook
+}
+
+public enum VehicleClass
+{
+	Car,
+	Tank,
+	Helicopter
+}

@@ -15,8 +15,8 @@ public class GameOverScreenController : BaseMonoBehaviour
         () => { };
 
     [Header("GameOverScreenController")]
-    [SerializeField] Button replayButton;
-    [SerializeField] Button returnButton;
+    [SerializeField] protected Button replayButton;
+    [SerializeField] protected Button returnButton;
 
     /// <summary>
     /// Listeners are added without removal, so Init must run only once.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Stores.Camera;
 
 using RSG;
 

@@ -116,7 +116,7 @@ public static class LoginService {
         return promise;
     }
 
-    public static Promise LinkFacebookAccount(UserData userData) {
+    public static Promise LinkFacebookAccount(User userData) {
         var promise = new Promise();
 
         var perms = new List<string>() { "user_location" };

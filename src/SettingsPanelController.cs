@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Stores.Camera;
 
 public class SettingsPanelController : BaseMonoBehaviour
 {

@@ -318,9 +318,9 @@ namespace GameStates
                 switch (game.level.raceType)
                 {
                     case RaceType.Easy:
-                        // Prize = catalog "RaceWin" coins + checkpoints reached ×
+                        // Prize = catalog "RaceWinEasy" coins + checkpoints reached ×
                         // checkpointPrizeMultiplier. For example, 100 + 5 × 10 = 150 coins.
-                        levelController.level.vehicle.coins = new Currency(CurrencyCode.CO, game.catalog.GetPrizeByID("RaceWin").bundledCoins + game.level.race.GetTotalCheckpointsReached() * game.rulesData.checkpointPrizeMultiplier);
+                        levelController.level.vehicle.coins = new Currency(CurrencyCode.CO, game.catalog.GetPrizeByID("RaceWinEasy").bundledCoins + game.level.race.GetTotalCheckpointsReached() * game.rulesData.checkpointPrizeMultiplier);
                         // The coin grant is not waited on, so the next state can start before the
                         // player's coin total is updated.
                         RaceWinSystem.Apply(levelController.level.vehicle.coins.value).Then(coins =>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Obterex.NetSDK;
 using Firebase.Analytics;
 
 namespace GameStates {

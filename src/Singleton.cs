@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Instance is the scene's one; when the scene has none, one is made on its own GameObject.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
+{
+    static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null) instance = FindObjectOfType<T>();
+
+            if (instance == null) instance = new GameObject(typeof(T).Name).AddComponent<T>();
+
+            return instance;
+        }
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine's input (UnityEngine.Input, KeyCode): keys and the device's
+// acceleration, set by the host; the Vertical and Horizontal axes read the arrow keys.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+
+        // Stand-in only: the host sets the accelerometer reading.
+        public static Vector3 acceleration { get; set; }
+
+        // Stand-in only: the host presses (down) or releases a key.
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (down)
+            {
+                keys.Add(key);
+            }
+            else
+            {
+                keys.Remove(key);
+            }
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return keys.Contains(key);
+        }
+
+        // -1, 0 or 1 from the arrow keys; other axes read 0.
+        public static float GetAxis(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Vertical":
+                    return (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f);
+                case "Horizontal":
+                    return (GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+                default:
+                    return 0f;
+            }
+        }
+    }
+}
