@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -107,12 +106,6 @@ public static class MainScene
                     if (IsSceneType(field.FieldType))
                     {
                         field.SetValue(component, Make(parent, field.Name, field.FieldType));
-                    }
-                    else if (field.FieldType.Assembly == component.GetType().Assembly && field.FieldType.IsDefined(typeof(SerializableAttribute)))
-                    {
-                        // Unity's serializer leaves no field of a serializable class null.
-                        field.SetValue(component, field.FieldType.GetConstructor(Type.EmptyTypes) != null
-                            ? Activator.CreateInstance(field.FieldType) : RuntimeHelpers.GetUninitializedObject(field.FieldType));
                     }
                     continue;
                 }
@@ -346,7 +339,9 @@ public static class MainScene
         }
         if (obj.name == "houseStageController")
         {
+            // The house shows only with a race's track.
             obj.AddComponent<MeshRenderer>();
+            obj.SetActive(false);
         }
         if (component.GetType().Assembly == typeof(GameController).Assembly)
         {

@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// Issue 3: starting the game.
+/// </summary>
+public class StartTests
+{
+    [Fact]
+    public void FirstStartSignsTheGuestInAndShowsTheTitle()
+    {
+        string output = Host.Run("wait 5\nscreen\nwhere camera\nwait 1\nwhere camera");
+
+        string boot = output.After("facebook ActivateApp");
+        string signIn = boot.After("playfab LoginWithCustomID");
+        string named = signIn.After("playfab UpdateUserTitleDisplayName Racer -> ok");
+        Assert.Contains("playfab GetCatalogItems 1 -> ok", named);
+        Assert.Contains("playfab GetTitleData PublisherData1 -> ok", named);
+        Assert.Contains("playfab GetTitleData Rules -> ok", named);
+        string loaded = named.After("playfab GetPlayerCombinedInfo -> ok");
+        string systems = loaded.After("ad app key example-ad-app-key").After("OnInitialized: PASS");
+        string starter = systems.After("playfab PurchaseItem Travis CO 0 -> ok");
+        string saved = starter.After("ad banner show").After("playfab UpdateUserData");
+        Assert.Contains("titleScreenController/playerPanelController/displayNameText: Racer", saved);
+        Assert.Contains("titleScreenController/playerPanelController/coinsText: 100", saved);
+        Assert.Contains("vehiclesController/Travis(Clone) [mesh]", saved);
+        Assert.Contains("stagesController/garageStageController [mesh]", saved);
+        Assert.Contains("musicAudioSourceController [audio Menus]", saved);
+        Assert.Contains("facebookLoginPanelController/facebookLoginPrizeText: 200 coins", saved);
+        Assert.Contains("titleScreenController/playButton [button]", saved);
+
+        string[] camera = saved.After("camera (").Split("camera (");
+        Assert.NotEqual(camera[0].Trim(), camera[1].Trim());
+    }
+
+    [Fact]
+    public void WithoutConnectionTheNoConnectionScreenShowsAndTryAgainChecksAgain()
+    {
+        string output = Host.Run("wait 2\nscreen\ntap tryAgainButton\nwait 2\nscreen", "", ("UNITY_OFFLINE", "1"));
+
+        Assert.DoesNotContain("playfab", output);
+        string first = output.After("noConnectionScreenController/tryAgainButton [button]");
+        Assert.Contains("noConnectionScreenController/tryAgainButton [button]", first);
+    }
+
+    [Fact]
+    public void TestLaunchModeGoesStraightIntoTheConfiguredRace()
+    {
+        string config = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(config, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json"))
+            .Replace("\"launchMode\": 0", "\"launchMode\": 1")
+            .Replace("\"raceType\": 0, \"vehicleType\": 0", "\"raceType\": 1, \"vehicleType\": 2"));
+
+        string output = Host.Run("wait 5\nscreen", "\"" + config + "\"");
+
+        Assert.DoesNotContain("playfab", output);
+        Assert.Contains("vehiclesController/Tiger(Clone) [mesh]", output);
+        Assert.Contains("mediumTrackControllers/mediumTrack0 [mesh]", output);
+        Assert.Contains("levelScreenController/totalCheckpointsText: 4", output);
+        Assert.Contains("inputPanelsController/pauseButton [button]", output);
+    }
+
+    [Fact]
+    public void ComingBackFromTheBackgroundActivatesTheAppOnceTheSdkIsUp()
+    {
+        string beforeInit = Host.Run("pause\nresume");
+        Assert.DoesNotContain("facebook ActivateApp", beforeInit);
+
+        string output = Host.Run("wait 5\npause\nresume");
+        Assert.Contains("facebook ActivateApp", output.After("playfab UpdateUserData"));
+    }
+}
