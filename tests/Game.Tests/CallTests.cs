@@ -1,0 +1,170 @@
+using System;
+using System.IO;
+using DG.Tweening;
+using RSG;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The host's main scene run in this process and signed in, for the calls no screen makes.
+/// </summary>
+public class SignedInScene
+{
+    public readonly StringWriter output = new StringWriter();
+    public readonly Game game;
+
+    public SignedInScene()
+    {
+        Console.SetOut(output);
+        MainScene.Build(JsonUtility.FromJson<ConfigData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json")))).SetActive(true);
+        EngineHost.Run(5);
+        game = UnityEngine.Object.FindObjectOfType<GameController>().game;
+    }
+
+    /// <summary>
+    /// Runs frames until the promise settles; the exception when it rejects.
+    /// </summary>
+    public Exception Settle(Promise promise)
+    {
+        Exception error = null;
+        bool settled = false;
+        promise.Then(() => settled = true).Catch(e => { error = e; settled = true; });
+        for (int frame = 0; frame < 90 && !settled; frame++) EngineHost.Frame();
+        Assert.True(settled);
+        return error;
+    }
+
+    public T Settle<T>(Promise<T> promise)
+    {
+        T value = default(T);
+        Exception error = Settle(promise.Then(result => { value = result; }));
+        Assert.Null(error);
+        return value;
+    }
+}
+
+/// <summary>
+/// Issue 7: calls the game offers that none of its screens makes yet.
+/// </summary>
+public class CallTests : IClassFixture<SignedInScene>
+{
+    readonly SignedInScene scene;
+    readonly int printed;
+
+    public CallTests(SignedInScene scene)
+    {
+        this.scene = scene;
+        printed = scene.output.ToString().Length;
+    }
+
+    string Printed => scene.output.ToString().Substring(printed);
+
+    [Fact]
+    public void FacebookLoginPrizeIsBoughtAtZeroConsumedAndItsCoinsAdded()
+    {
+        int coins = scene.game.player.coins.value;
+        CatalogPrize prize = scene.game.catalog.GetPrizeByID("FacebookConnect");
+
+        Assert.Null(scene.Settle(FacebookLoginPrizeSystem.Apply(scene.game.player, prize)));
+
+        Assert.Contains("playfab ConsumeItem", Printed.After("playfab PurchaseItem FacebookConnect CO 0 -> ok"));
+        Assert.Equal(coins + 200, scene.game.player.coins.value);
+    }
+
+    [Fact]
+    public void CheckpointsPrizeAddsTheCoinsOnTheServerAndGivesTheNewBalance()
+    {
+        int before = scene.Settle(CurrencyService.GetCurrency(CurrencyCode.CO)).value;
+
+        Currency balance = scene.Settle(CheckpointsReachedPrizeSystem.Apply(30));
+
+        Assert.Equal(before + 30, balance.value);
+    }
+
+    [Fact]
+    public void NoAdsIsSavedAndReadBack()
+    {
+        var playerData = new PlayerData();
+
+        PlayerData readBack = scene.Settle(IAPNoAdsSystem.Apply(playerData));
+
+        Assert.True(readBack.noAds);
+        Assert.NotSame(playerData, readBack);
+    }
+
+    [Fact]
+    public void CatalogItemPlayerDataAndAccountCalls()
+    {
+        Assert.Equal(1500, scene.Settle(CatalogService.GetCatalogItem("Tiger")).price.value);
+        // An unknown id rejects.
+        Assert.NotNull(scene.Settle(CatalogService.GetCatalogItem("Hovercraft").Then(item => { })));
+        scene.Settle(PlayerDataService.GetPlayerData());
+
+        // A Facebook account made now holds no data yet.
+        Assert.Null(scene.Settle(LoginService.PlayFabLoginWithFacebook()));
+        Assert.NotNull(scene.Settle(PlayerDataService.GetPlayerData().Then(data => { })));
+        Assert.Null(scene.Settle(LoginService.UpdatePlayerName("Sam Rivera")));
+        Assert.Null(scene.Settle(LoginService.LinkFacebookAccount(scene.game.player.user)));
+        Assert.Contains("playfab LinkFacebookAccount", Printed);
+        Assert.Equal("Sam", scene.Settle(UserService.GetUser(null)).DisplayName);
+
+        Assert.Null(scene.Settle(LoginService.PlayFabLoginWithCustomID()));
+    }
+
+    [Fact]
+    public void CameraMovesToThePoseThenCallsBackAndTheStaticViewIsRestoredOnLeaving()
+    {
+        CameraController cameraController = CameraController.Instance;
+        Camera camera = cameraController.GetComponentInChildren<Camera>();
+        float orbitFieldOfView = camera.fieldOfView;
+        float startX = cameraController.transform.position.x;
+        bool called = false;
+
+        cameraController.MoveTo(new CameraMovement(new Pose(new Vector3(10, 5, 0), new Vector3(0, 90, 0)), 1, Ease.InOutQuart, () => called = true));
+        EngineHost.Run(0.5f);
+        Assert.False(called);
+        Assert.InRange(cameraController.transform.position.x, startX + 0.1f, 9.9f);
+        EngineHost.Run(0.6f);
+        Assert.True(called);
+        Assert.True(Vector3.Distance(new Vector3(10, 5, 0), cameraController.transform.position) < 0.01f);
+        Assert.Equal(90, cameraController.transform.eulerAngles.y, 2);
+        Assert.Equal(40, camera.fieldOfView);
+
+        cameraController.ToStaticState(new Pose(new Vector3(1, 2, 3), Vector3.zero));
+        Assert.Equal(new Vector3(1, 2, 3), cameraController.transform.position);
+        cameraController.ToOrbitState(UnityEngine.Object.FindObjectOfType<LevelController>().vehiclesController.CurrentVehicle.transform);
+        Assert.Equal(orbitFieldOfView, camera.fieldOfView);
+    }
+
+    [Fact]
+    public void BannerHidesAndRestoringPurchasesSaysItIsNotAvailableHere()
+    {
+        Singleton<AdSystem>.Instance.HideBanner();
+        Singleton<IAPSystem>.Instance.RestorePurchases();
+
+        Assert.Contains("ad banner hide", Printed);
+        Assert.Contains("RestorePurchases FAIL. Not supported on this platform.", Printed);
+    }
+
+    [Fact]
+    public void PoolPopsAFreeObjectGrowsWhenNoneIsFreeAndAFinishedEffectIsFreeAgain()
+    {
+        var prefab = new GameObject("effect");
+        prefab.AddComponent<ParticleSystem>();
+        prefab.AddComponent<ParticleSystemAutoDisableBehaviour>();
+        prefab.SetActive(false);
+        var pool = new GameObjectPool("effects", prefab, 1, null);
+
+        GameObject first = pool.PopObject();
+        Assert.Same(first, pool.PopObject());
+        first.SetActive(true);
+        first.GetComponent<ParticleSystem>().Play();
+        GameObject second = pool.PopObject();
+        Assert.NotSame(first, second);
+        Assert.Equal(2, second.transform.parent.childCount);
+
+        EngineHost.Run(1.5f);
+        Assert.False(first.activeSelf);
+        Assert.Same(first, pool.PopObject());
+    }
+}
