@@ -29,7 +29,10 @@ public static class GameplayScene
             car.tag = "Player";
             car.AddComponent<Rigidbody>();
             car.AddComponent<BoxCollider>();
-            car.AddComponent<OBDAVIO_PlayerHandler>();
+            // Coins earned and a part-used battery, so that the result panel and a refill show them.
+            OBDAVIO_PlayerHandler player = car.AddComponent<OBDAVIO_PlayerHandler>();
+            player.totalCoins = 250 * i;
+            player.totalEnergy = 60f;
             playerVehicles.vehicles[i] = new OBDAVIO_PlayerVehicles.PlayerVehicle();
             playerVehicles.vehicles[i].vehicle = car.AddComponent<RCC_CarControllerV3>();
         }
@@ -37,6 +40,7 @@ public static class GameplayScene
         GameObject cameraObject = Child(root, "OBDAVIO_VehicleCamera", new Vector3(0f, 2f, -6f));
         cameraObject.AddComponent<Camera>();
         cameraObject.AddComponent<FlareLayer>();
+        cameraObject.AddComponent<AudioListener>();
         cameraObject.AddComponent<OBDAVIO_VehicleCamera>();
 
         Child(root, "OBDAVIO_RoadPooling", Vector3.zero).AddComponent<OBDAVIO_RoadPooling>();
@@ -52,7 +56,7 @@ public static class GameplayScene
         gameOverPanel.coinsText = Child(gameOverPanel.panel, "coinsText", Vector3.zero).AddComponent<Text>();
 
         Light light = Child(root, "light", new Vector3(0f, 10f, 0f)).AddComponent<Light>();
-        light.flare = new Flare();
+        light.flare = new Flare { name = "flare" };
 
         // Pickups named as the component's fields give, all but the last within 50 units of the spawn
         // point; the last matches no name, so it stays untagged.

@@ -8,17 +8,25 @@ using Xunit;
 /// <summary>
 /// The host's main scene run in this process and signed in, for the calls no screen makes.
 /// </summary>
-public class SignedInScene
+public class SignedInScene : IDisposable
 {
     public readonly StringWriter output = new StringWriter();
     public readonly Game game;
+    readonly GameObject root;
 
     public SignedInScene()
     {
         Console.SetOut(output);
-        MainScene.Build(JsonUtility.FromJson<ConfigData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json")))).SetActive(true);
+        root = MainScene.Build(JsonUtility.FromJson<ConfigData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json"))));
+        root.SetActive(true);
         EngineHost.Run(5);
         game = UnityEngine.Object.FindObjectOfType<GameController>().game;
+    }
+
+    public void Dispose()
+    {
+        UnityEngine.Object.Destroy(root);
+        EngineHost.Frame();
     }
 
     /// <summary>
@@ -46,6 +54,7 @@ public class SignedInScene
 /// <summary>
 /// Issue 7: calls the game offers that none of its screens makes yet.
 /// </summary>
+[Collection("engine")]
 public class CallTests : IClassFixture<SignedInScene>
 {
     readonly SignedInScene scene;
