@@ -287,9 +287,9 @@ namespace GameStates
                     ApplyLevelEndSystems(gameController.ToLevelState);
                     break;
                 case LevelEndMode.Return:
-                    ApplyLevelEndSystems(gameController.ToTitleState);
-                    // This runs right away, without waiting for the score submissions to finish.
+                    // Set first: with no best score to submit, the title state starts at once.
                     ShowRespawnRateUsPanelController();
+                    ApplyLevelEndSystems(gameController.ToTitleState);
                     break;
                 case LevelEndMode.Exit:
                     gameController.ToTitleState();
