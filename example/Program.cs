@@ -297,10 +297,14 @@ public static class Program
     /// </summary>
     static string Shown(GameObject obj)
     {
+        RawImage rawImage = obj.GetComponent<RawImage>();
+        string picture = rawImage == null || !rawImage.enabled || rawImage.texture == null ? null
+            : string.IsNullOrEmpty(rawImage.texture.name) ? " [image]" : " [image " + rawImage.texture.name + "]";
         Button button = obj.GetComponent<Button>();
         if (button != null)
         {
-            return button.enabled && button.interactable ? " [button]" : " [button, off]";
+            // A button can carry a picture too (the more-games titles).
+            return (button.enabled && button.interactable ? " [button]" : " [button, off]") + picture;
         }
         Text text = obj.GetComponent<Text>();
         if (text != null)
@@ -316,10 +320,9 @@ public static class Program
         {
             return (image.sprite != null ? " [" + image.sprite.name + "]" : "") + " fill " + Format(image.fillAmount);
         }
-        RawImage rawImage = obj.GetComponent<RawImage>();
-        if (rawImage != null && rawImage.enabled && rawImage.texture != null)
+        if (picture != null)
         {
-            return string.IsNullOrEmpty(rawImage.texture.name) ? " [image]" : " [image " + rawImage.texture.name + "]";
+            return picture;
         }
         MeshRenderer mesh = obj.GetComponent<MeshRenderer>();
         if (mesh != null && mesh.enabled)

@@ -1,8 +1,8 @@
 // Stand-in for the game server's client SDK (PlayFab): the PlayFabClientAPI calls the game makes,
 // answered on a later frame from an in-memory title. Catalog, title data and starting coins and items
 // come from PlayFab/title.json next to this assembly, or from the file the environment variable
-// PLAYFAB_TITLE names. Every answer prints one line: `playfab <Call> <key values> -> ok` or
-// `-> error <message>`.
+// PLAYFAB_TITLE names; its optional "players" are accounts that exist before the game's own. Every
+// answer prints one line: `playfab <Call> <key values> -> ok` or `-> error <message>`.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +50,15 @@ namespace PlayFab
             public Dictionary<string, JsonElement> titleData = new Dictionary<string, JsonElement>();
             public int startingCoins;
             public List<string> startingItems = new List<string>();
+            public List<PlayerDef> players = new List<PlayerDef>();
+        }
+
+        class PlayerDef
+        {
+            public string customId;
+            public string facebookId;
+            public string displayName;
+            public Dictionary<string, string> data = new Dictionary<string, string>();
         }
 
         class ItemDef
@@ -444,6 +453,15 @@ namespace PlayFab
                 p => p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : JsonSerializer.Serialize(p.Value));
             startingCoins = file.startingCoins;
             startingItems = file.startingItems;
+            foreach (var player in file.players)
+            {
+                var account = NewAccount();
+                account.CustomId = player.customId;
+                account.FacebookId = player.facebookId;
+                account.FacebookName = player.facebookId == StandInFacebookUser.Id ? StandInFacebookUser.FullName : null;
+                account.DisplayName = player.displayName;
+                account.Data = player.data;
+            }
         }
 
         static Account NewAccount()
