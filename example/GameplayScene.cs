@@ -85,9 +85,6 @@ public static class GameplayScene
 
     static GameObject Child(GameObject parent, string name, Vector3 localPosition)
     {
-        GameObject obj = new GameObject(name);
-        obj.transform.parent = parent.transform;
-        obj.transform.localPosition = localPosition;
-        return obj;
+        return MainScene.Child(parent, name, localPosition);
     }
 }

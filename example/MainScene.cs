@@ -415,7 +415,7 @@ public static class MainScene
         return stage;
     }
 
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+    internal static GameObject Child(GameObject parent, string name, Vector3 localPosition)
     {
         GameObject obj = new GameObject(name);
         obj.transform.parent = parent.transform;

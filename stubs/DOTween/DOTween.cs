@@ -12,10 +12,8 @@ namespace DG.Tweening
     public enum Ease
     {
         Linear,
-        InOutSine,
         OutQuad,
-        InOutQuart,
-        OutBack
+        InOutQuart
     }
 
     /// <summary>A running tween; its setters return it so that calls chain.</summary>
@@ -89,15 +87,10 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.InOutSine:
-                    return -((float)Math.Cos(Math.PI * t) - 1f) / 2f;
                 case Ease.OutQuad:
                     return 1f - (1f - t) * (1f - t);
                 case Ease.InOutQuart:
                     return t < 0.5f ? 8f * t * t * t * t : 1f - (float)Math.Pow(2f - 2f * t, 4) / 2f;
-                case Ease.OutBack:
-                    const float c1 = 1.70158f;
-                    return 1f + (c1 + 1f) * (t - 1f) * (t - 1f) * (t - 1f) + c1 * (t - 1f) * (t - 1f);
                 default:
                     return t;
             }

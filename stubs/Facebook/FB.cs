@@ -46,7 +46,6 @@ namespace Facebook.Unity
         public static AccessToken CurrentAccessToken { get; internal set; }
 
         public string TokenString { get; internal set; }
-        public string UserId { get; internal set; }
     }
 
     public static class FB
@@ -68,7 +67,7 @@ namespace Facebook.Unity
         {
             EngineHost.Post(() =>
             {
-                AccessToken.CurrentAccessToken = new AccessToken { TokenString = "stand-in-token-" + StandInFacebookUser.Id, UserId = StandInFacebookUser.Id };
+                AccessToken.CurrentAccessToken = new AccessToken { TokenString = "stand-in-token-" + StandInFacebookUser.Id };
                 callback(new Result { ResultDictionary = new Dictionary<string, object>() });
             });
         }

@@ -42,12 +42,10 @@ namespace PlayFab.ClientModels
     {
         public string AccessToken;
         public bool? CreateAccount;
-        public GetPlayerCombinedInfoRequestParams InfoRequestParameters;
     }
 
     public class LoginResult
     {
-        public string PlayFabId;
         public bool NewlyCreated;
         public GetPlayerCombinedInfoResultPayload InfoResultPayload;
     }
@@ -69,7 +67,6 @@ namespace PlayFab.ClientModels
 
     public class GetPlayerCombinedInfoResult
     {
-        public string PlayFabId;
         public GetPlayerCombinedInfoResultPayload InfoResultPayload;
     }
 
@@ -104,7 +101,6 @@ namespace PlayFab.ClientModels
 
     public class PlayerProfileModel
     {
-        public string PlayFabId;
         public string DisplayName;
         public string AvatarUrl;
         public List<LocationModel> Locations;
@@ -240,8 +236,6 @@ namespace PlayFab.ClientModels
 
     public class ConsumeItemResult
     {
-        public string ItemInstanceId;
-        public int RemainingUses;
     }
 
     public class AddUserVirtualCurrencyRequest
@@ -252,8 +246,6 @@ namespace PlayFab.ClientModels
 
     public class ModifyUserVirtualCurrencyResult
     {
-        public string VirtualCurrency;
-        public int BalanceChange;
         public int Balance;
     }
 

@@ -45,7 +45,6 @@ namespace PlayFab
         // title.json, read with System.Text.Json into these fields.
         class TitleFile
         {
-            public string catalogVersion;
             public List<ItemDef> catalog = new List<ItemDef>();
             public Dictionary<string, JsonElement> titleData = new Dictionary<string, JsonElement>();
             public int startingCoins;
@@ -80,7 +79,6 @@ namespace PlayFab
             }
         }
 
-        static string catalogVersion;
         static List<CatalogItem> catalog;
         static Dictionary<string, string> titleData;
         static int startingCoins;
@@ -95,10 +93,6 @@ namespace PlayFab
         {
             Answer("LoginWithCustomID", request.CustomId, resultCallback, errorCallback, false, () =>
             {
-                if (string.IsNullOrEmpty(request.CustomId))
-                {
-                    throw new ServerError("A custom id is required");
-                }
                 var account = accounts.Find(a => a.CustomId == request.CustomId);
                 bool created = account == null;
                 if (created)
@@ -131,7 +125,7 @@ namespace PlayFab
                     account.FacebookId = StandInFacebookUser.Id;
                     account.FacebookName = StandInFacebookUser.FullName;
                 }
-                return Login(account, created, request.InfoRequestParameters);
+                return Login(account, created, null);
             });
         }
 
@@ -165,7 +159,6 @@ namespace PlayFab
         {
             Answer("GetPlayerCombinedInfo", "", resultCallback, errorCallback, true, () => new GetPlayerCombinedInfoResult
             {
-                PlayFabId = current.Id,
                 InfoResultPayload = Payload(current, request.InfoRequestParameters)
             });
         }
@@ -238,14 +231,8 @@ namespace PlayFab
 
         public static void GetCatalogItems(GetCatalogItemsRequest request, Action<GetCatalogItemsResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Answer("GetCatalogItems", request.CatalogVersion, resultCallback, errorCallback, true, () =>
-            {
-                if (request.CatalogVersion != null && request.CatalogVersion != catalogVersion)
-                {
-                    throw new ServerError("Unknown catalog version " + request.CatalogVersion);
-                }
-                return new GetCatalogItemsResult { Catalog = new List<CatalogItem>(catalog) };
-            });
+            Answer("GetCatalogItems", request.CatalogVersion, resultCallback, errorCallback, true,
+                () => new GetCatalogItemsResult { Catalog = new List<CatalogItem>(catalog) });
         }
 
         // ---- Inventory and currency ----
@@ -310,7 +297,7 @@ namespace PlayFab
                 {
                     current.Items.Remove(instance);
                 }
-                return new ConsumeItemResult { ItemInstanceId = instance.ItemInstanceId, RemainingUses = instance.RemainingUses.Value };
+                return new ConsumeItemResult();
             });
         }
 
@@ -319,21 +306,8 @@ namespace PlayFab
             string currency = request.VirtualCurrency;
             Answer("AddUserVirtualCurrency", currency + " " + request.Amount, resultCallback, errorCallback, true, () =>
             {
-                if (currency != Coins)
-                {
-                    throw new ServerError("Unknown currency " + currency);
-                }
-                if (request.Amount < 0)
-                {
-                    throw new ServerError("Amount must not be negative");
-                }
                 current.Currency[currency] = Balance(current, currency) + request.Amount;
-                return new ModifyUserVirtualCurrencyResult
-                {
-                    VirtualCurrency = currency,
-                    BalanceChange = request.Amount,
-                    Balance = current.Currency[currency]
-                };
+                return new ModifyUserVirtualCurrencyResult { Balance = current.Currency[currency] };
             });
         }
 
@@ -433,7 +407,6 @@ namespace PlayFab
                 path = Path.Combine(AppContext.BaseDirectory, "PlayFab", "title.json");
             }
             var file = JsonSerializer.Deserialize<TitleFile>(File.ReadAllText(path), new JsonSerializerOptions { IncludeFields = true });
-            catalogVersion = file.catalogVersion;
             catalog = file.catalog.Select(d => new CatalogItem
             {
                 ItemId = d.id,
@@ -479,7 +452,7 @@ namespace PlayFab
         static LoginResult Login(Account account, bool created, GetPlayerCombinedInfoRequestParams info)
         {
             current = account;
-            return new LoginResult { PlayFabId = account.Id, NewlyCreated = created, InfoResultPayload = Payload(account, info) };
+            return new LoginResult { NewlyCreated = created, InfoResultPayload = Payload(account, info) };
         }
 
         static void CheckFacebookToken(string token)
@@ -558,7 +531,7 @@ namespace PlayFab
         // The stand-in knows no player locations, so Locations stays null.
         static PlayerProfileModel Profile(Account account)
         {
-            return new PlayerProfileModel { PlayFabId = account.Id, DisplayName = account.DisplayName, AvatarUrl = account.AvatarUrl };
+            return new PlayerProfileModel { DisplayName = account.DisplayName, AvatarUrl = account.AvatarUrl };
         }
 
         static GetPlayerCombinedInfoResultPayload Payload(Account account, GetPlayerCombinedInfoRequestParams info)

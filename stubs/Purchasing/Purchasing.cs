@@ -28,7 +28,6 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable
     }
 
     public static class AppleAppStore
@@ -95,7 +94,6 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public decimal localizedPrice { get { return 0m; } }
-        public string localizedPriceString { get { return "0.00"; } }
     }
 
     public class Product
@@ -136,7 +134,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(string productId);
     }
 
     public interface IAppleExtensions

@@ -118,7 +118,7 @@ namespace RSG
             return next;
         }
 
-        /// <summary>Ends the chain: a rejection, or an exception from onResolved, is logged.</summary>
+        /// <summary>Ends a chain: a rejection that reaches it is logged.</summary>
         public void Done(Action onResolved)
         {
             On(() => Run(NoResult(onResolved), _ => { }, Debug.LogException), Debug.LogException);

@@ -20,10 +20,8 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool playOnAwake = true;
         public bool loop;
-        public bool mute;
 
         public bool isPlaying
         {
@@ -45,6 +43,5 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static bool pause;
-        public static float volume = 1f;
     }
 }

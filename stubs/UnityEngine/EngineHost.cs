@@ -42,7 +42,6 @@ namespace UnityEngine
         {
             float dt = FrameTime * Time.timeScale;
             Time.deltaTime = dt;
-            Time.unscaledDeltaTime = FrameTime;
             now += dt;
             Time.time = (float)now;
             Time.frameCount++;
@@ -381,15 +380,6 @@ namespace UnityEngine
             }
             HashSet<(Collider, Collider)> previous = overlaps;
             overlaps = current;
-            HashSet<Collider> liveSet = new HashSet<Collider>(live);
-            foreach ((Collider a, Collider b) in previous)
-            {
-                if (!current.Contains((a, b)) && liveSet.Contains(a) && liveSet.Contains(b))
-                {
-                    TriggerMessage(a, b, "OnTriggerExit");
-                    TriggerMessage(b, a, "OnTriggerExit");
-                }
-            }
             foreach ((Collider a, Collider b) in current)
             {
                 if (!previous.Contains((a, b)))

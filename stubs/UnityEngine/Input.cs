@@ -6,12 +6,10 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
         Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        F = 102,
+        Keypad2 = 258,
+        Keypad8 = 264,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,

@@ -99,20 +99,12 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-            (T)Clone(original, parent, instantiateInWorldSpace, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Clone(original, null, false, (position, rotation));
+            (T)Clone(original, null, (position, rotation));
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Clone(original, parent, false, (position, rotation));
-
-        static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+        static Object Clone(Object original, Transform parent, (Vector3, Quaternion)? pose)
         {
             if (original == null)
             {
@@ -131,15 +123,8 @@ namespace UnityEngine
             Transform rt = root.transform, st = source.transform;
             if (pose.HasValue)
             {
-                rt.SetParent(parent, false);
                 rt.position = pose.Value.Item1;
                 rt.rotation = pose.Value.Item2;
-            }
-            else if (parent != null && worldStays)
-            {
-                rt.SetParent(parent, false);
-                rt.position = st.position;
-                rt.rotation = st.rotation;
             }
             else if (parent == null)
             {

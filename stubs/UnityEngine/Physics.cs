@@ -6,29 +6,16 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
         VelocityChange = 2
     }
 
     public class Rigidbody : Component
     {
         [SerializeField]
-        float m_Mass = 1f;
-        [SerializeField]
         bool m_IsKinematic;
-        [SerializeField]
-        bool m_NoGravity;
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
-        }
 
         public bool isKinematic
         {
@@ -36,39 +23,14 @@ namespace UnityEngine
             set { m_IsKinematic = value; }
         }
 
-        public bool useGravity
+        // The only mode the game uses is VelocityChange: the force adds to the velocity as it is.
+        public void AddRelativeForce(Vector3 force, ForceMode mode)
         {
-            get { return !m_NoGravity; }
-            set { m_NoGravity = !value; }
-        }
-
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic)
+            if (!isKinematic)
             {
-                return;
-            }
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    velocity += force / mass * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Acceleration:
-                    velocity += force * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    velocity += force / mass;
-                    break;
-                default:
-                    velocity += force;
-                    break;
+                velocity += transform.TransformDirection(force);
             }
         }
-
-        public void AddRelativeForce(Vector3 force) => AddRelativeForce(force, ForceMode.Force);
-        public void AddRelativeForce(Vector3 force, ForceMode mode) => AddForce(transform.TransformDirection(force), mode);
 
         internal void Step(float dt)
         {
@@ -132,15 +94,7 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         [SerializeField]
-        Vector3 m_Center;
-        [SerializeField]
         Vector3 m_Size = Vector3.one;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
 
         public Vector3 size
         {
@@ -155,7 +109,7 @@ namespace UnityEngine
             Transform t = transform;
             for (int i = 0; i < 8; i++)
             {
-                Vector3 corner = m_Center + Vector3.Scale(m_Size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+                Vector3 corner = Vector3.Scale(m_Size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
                 Vector3 w = t.TransformPoint(corner);
                 min = Vector3.Min(min, w);
                 max = Vector3.Max(max, w);
@@ -167,27 +121,13 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         [SerializeField]
-        Vector3 m_Center;
-        [SerializeField]
         float m_Radius = 0.5f;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
 
         internal override bool WorldBounds(out Vector3 min, out Vector3 max)
         {
             Vector3 s = transform.lossyScale;
             float r = m_Radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            Vector3 c = transform.TransformPoint(m_Center);
+            Vector3 c = transform.TransformPoint(Vector3.zero);
             min = c - new Vector3(r, r, r);
             max = c + new Vector3(r, r, r);
             return true;
@@ -198,12 +138,6 @@ namespace UnityEngine
     {
         public Vector3 origin;
         public Vector3 direction;
-
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction.normalized;
-        }
     }
 
     public struct RaycastHit
@@ -216,10 +150,7 @@ namespace UnityEngine
     public static class Physics
     {
         public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => new Collider[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask) => new RaycastHit[0];
     }
 }

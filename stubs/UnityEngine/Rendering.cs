@@ -6,25 +6,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-
-        // The first enabled camera tagged MainCamera, else the first camera.
-        public static Camera main
-        {
-            get
-            {
-                Camera[] cameras = FindObjectsOfType<Camera>();
-                foreach (Camera camera in cameras)
-                {
-                    if (camera.enabled && camera.CompareTag("MainCamera"))
-                    {
-                        return camera;
-                    }
-                }
-                return cameras.Length > 0 ? cameras[0] : null;
-            }
-        }
     }
 
     public class Flare : Object
@@ -34,7 +16,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Flare flare;
-        public float intensity = 1f;
     }
 
     public class FlareLayer : Behaviour
@@ -89,11 +70,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-        public static Color red { get { return new Color(1f, 0f, 0f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
     }
 
@@ -122,11 +98,6 @@ namespace UnityEngine
                 playing = true;
                 startTime = Time.time;
             }
-        }
-
-        public void Stop()
-        {
-            playing = false;
         }
     }
 

@@ -15,15 +15,9 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        Android = 11
     }
 
     public static class Application
@@ -33,11 +27,6 @@ namespace UnityEngine
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
         }
 
         public static void OpenURL(string url)
@@ -74,48 +63,14 @@ namespace UnityEngine
             return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        }
-
         public static void SetInt(string key, int value)
         {
             values[key] = value;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            values[key] = value;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            values[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-        }
-
         public static void DeleteAll()
         {
             values.Clear();
-        }
-
-        public static void Save()
-        {
         }
     }
 
@@ -128,40 +83,15 @@ namespace UnityEngine
         {
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UseFields } }
         };
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true, IndentSize = 4 };
 
         public static string ToJson(object obj)
         {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+            return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
         }
 
         public static T FromJson<T>(string json)
         {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            return JsonSerializer.Deserialize(json, type, options);
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            using (JsonDocument document = JsonDocument.Parse(json))
-            {
-                foreach (FieldInfo field in Fields(objectToOverwrite.GetType()))
-                {
-                    if (document.RootElement.TryGetProperty(field.Name, out JsonElement value))
-                    {
-                        field.SetValue(objectToOverwrite, value.Deserialize(field.FieldType, options));
-                    }
-                }
-            }
+            return (T)JsonSerializer.Deserialize(json, typeof(T), options);
         }
 
         static void UseFields(JsonTypeInfo info)
@@ -239,11 +169,6 @@ namespace UnityEngine
         public static int Range(int min, int max)
         {
             return random.Next(min, max);
-        }
-
-        public static float Range(float min, float max)
-        {
-            return min + (float)random.NextDouble() * (max - min);
         }
     }
 }

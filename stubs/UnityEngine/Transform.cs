@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTransform;
@@ -41,12 +35,6 @@ namespace UnityEngine
             set { localScl = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRot.eulerAngles; }
-            set { localRot = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
@@ -75,20 +63,10 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            for (Transform t = p; t != null; t = t.parentTransform)
-            {
-                if (t == this)
-                {
-                    return;
-                }
-            }
             Vector3 wp = position, ws = lossyScale;
             Quaternion wr = rotation;
             bool was = gameObject.activeInHierarchy;
@@ -106,8 +84,6 @@ namespace UnityEngine
                 EngineHost.HierarchyChanged(gameObject);
             }
         }
-
-        public Transform GetChild(int index) => children[index];
 
         public Transform Find(string path)
         {
@@ -149,32 +125,14 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
+        public void Rotate(Vector3 eulers) => localRotation = localRot * Quaternion.Euler(eulers);
 
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = localRot * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 1e-10f)
             {
-                rotation = Quaternion.LookRotation(dir, worldUp);
+                rotation = Quaternion.LookRotation(dir, Vector3.up);
             }
         }
 

@@ -1,11 +1,11 @@
 // Stand-in for the Unity engine's web request (UnityEngine.WWW). No network: a request completes on
-// the next frame with no error, empty bytes and text, and a blank 1x1 texture; with the environment
+// the next frame with no error, empty bytes and a blank 1x1 texture; with the environment
 // variable UNITY_OFFLINE=1 it completes with an error instead.
 using System;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         readonly int startFrame = Time.frameCount;
         readonly bool offline = Environment.GetEnvironmentVariable("UNITY_OFFLINE") == "1";
@@ -34,18 +34,9 @@ namespace UnityEngine
             get { return new byte[0]; }
         }
 
-        public string text
-        {
-            get { return ""; }
-        }
-
         public Texture2D texture
         {
             get { return new Texture2D(1, 1); }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
