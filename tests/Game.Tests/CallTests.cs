@@ -155,6 +155,28 @@ public class CallTests : IClassFixture<SignedInScene>
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform.", Printed);
     }
 
+    /// <summary>
+    /// The coin market's paid branch (issue 4), which only a test may reach: the store stand-in
+    /// answers unpaid otherwise.
+    /// </summary>
+    [Fact]
+    public void APaidCoinPackIsBoughtConsumedAndTheServersBalanceShown()
+    {
+        var gameController = UnityEngine.Object.FindObjectOfType<GameController>();
+        int before = scene.Settle(CurrencyService.GetCurrency(CurrencyCode.CO)).value;
+        gameController.ToIAPMarketState();
+
+        UnityEngine.Purchasing.UnityPurchasing.ApproveNextPurchaseForTest();
+        Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.Purchasing.IAPButton>(), button => button.productId == "CoinPackSmall")
+            .GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineHost.Run(1);
+
+        Assert.Contains("playfab GetUserInventory", Printed.After("playfab PurchaseItem CoinPackSmall CO 0 -> ok").After("playfab ConsumeItem"));
+        Assert.Equal(before + 1000, scene.game.player.coins.value);
+        Assert.Equal("Yes!", UnityEngine.Object.FindObjectOfType<PopUpPanelController>().GetComponentInChildren<UnityEngine.UI.Text>().text);
+        gameController.ToTitleState();
+    }
+
     [Fact]
     public void PoolPopsAFreeObjectGrowsWhenNoneIsFreeAndAFinishedEffectIsFreeAgain()
     {
