@@ -178,9 +178,7 @@ public static class Program
         {
             throw new HostError("usage: swipe left|right");
         }
-        SwipePanelController panel = Objects().Select(entry => entry.Value)
-            .Where(go => go.activeInHierarchy && go.GetComponent<SwipePanelController>() != null)
-            .Select(go => go.GetComponent<SwipePanelController>()).FirstOrDefault();
+        SwipePanelController panel = UnityEngine.Object.FindObjectOfType<SwipePanelController>();
         if (panel == null)
         {
             throw new HostError("no active swipe panel");
