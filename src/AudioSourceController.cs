@@ -57,6 +57,13 @@ public class AudioSourceController : MonoBehaviour
         if (autoRegister) AudioSystem.Instance.Register(this);
     }
 
+    void OnDestroy()
+    {
+        // Leaves the list when destroyed, for example with its scene; a system already gone is not
+        // made again.
+        if (autoRegister && FindObjectOfType<AudioSystem>() != null) AudioSystem.Instance.UnRegister(this);
+    }
+
     public void Play()
     {
         if (audioSource != null) audioSource.Play();

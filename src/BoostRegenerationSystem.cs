@@ -6,7 +6,8 @@ public class BoostRegenerationSystem
 	public static bool CanApply(Stat boost)
 	{
 		if (boost.value < boost.maxValue &&
-			Singleton<InputSystem>.Instance.boost == 0)
+			Singleton<InputSystem>.Instance.boost == 0 &&
+			Singleton<InputSystem>.Instance.keyboardInputData.boost == 0)
 		{
 			return true;
 		}

@@ -23,9 +23,9 @@ public class ButtonController : BaseMonoBehaviour, IPointerDownHandler, IPointer
 
     private void Update()
     {
-        // Each frame adds sensitivity or subtracts gravity times fixedDeltaTime. With a step of
-        // 0.02 and sensitivity 15, one frame adds 0.3, so 1 is reached in four frames.
-        this.inputValue = (this.isPressed) ? this.inputValue + Time.fixedDeltaTime * this.sensitivity : this.inputValue - Time.fixedDeltaTime * this.gravity;
+        // Each frame adds sensitivity or subtracts gravity times deltaTime. With a 0.02 s frame
+        // and sensitivity 15, one frame adds 0.3, so 1 is reached in four frames.
+        this.inputValue = (this.isPressed) ? this.inputValue + Time.deltaTime * this.sensitivity : this.inputValue - Time.deltaTime * this.gravity;
         this.inputValue = ExtensionMethods.Clamp(inputValue, MIN_VALUE, MAX_VALUE);
     }
 

@@ -166,6 +166,7 @@ public class CrossPromoPanelController : BaseMonoBehaviour
         yield return www;
 
         titleTextures[crossPromoPanelData.titlesData.IndexOf(titleData)] = www.texture;
+        www.Dispose();
     }
 
     bool ShouldShow(AnalyticsData analyticsDataa, int sessionTotalPlays)

@@ -94,6 +94,7 @@ public class MoreGamesPanelController : BaseMonoBehaviour
         yield return www;
 
         imageTextures[index] = www.texture;
+        www.Dispose();
         initCount++;
 
         if (initCount == titlesData.Count)

@@ -120,7 +120,7 @@ public class OBDAVIO_CollectableObjects : MonoBehaviour
 					// Only pickups within 50 world units of the player turn.
 					if (distance < 50)
 					{
-						collectableObjects[i].transform.Rotate(Vector3.up * objectRotateSpeed * Time.deltaTime);
+						collectableObjects[i].transform.Rotate(Vector3.up * objectRotateSpeed * 0.04f);
 					}
 				}
 			}

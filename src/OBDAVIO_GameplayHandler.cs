@@ -69,7 +69,7 @@ public class OBDAVIO_GameplayHandler : MonoBehaviour
 	void Start()
 	{
 		
-	    PlayerPrefs.SetInt("SelectedVehicleIndex", 1);
+	    PlayerPrefs.SetInt("SelectedVehicleIndex", PlayerPrefs.GetInt("SelectedVehicleIndex", 1));
 		SpawnPlayer(PlayerPrefs.GetInt("SelectedVehicleIndex"));
 	}
 

@@ -60,7 +60,8 @@ public class PlayerPanelController : BaseMonoBehaviour
 		
 		yield return www;
 
-		this.avatarImage.texture = www.texture;
+		if (www.error == null) this.avatarImage.texture = www.texture;
+		www.Dispose();
 	}
 
 	private void ShowCoins()

@@ -180,8 +180,8 @@ public class TrackSelectionScreenController : BaseMonoBehaviour
         if (weeklyPanelController.IsEmpty || forceWeeklyLeaderboardUpdate)
         {
             weeklyPanelController.HideTopScores();
-            // Cleared before the request completes, so a failed fetch is only logged and is not
-            // retried until the panel is empty or Show runs again.
+            // Cleared before the request completes; a failed fetch sets it again, so the next
+            // click retries.
             forceWeeklyLeaderboardUpdate = false;
             LoadingPanel.SetActive(true);
             // The leaderboard key is the race type name followed by the statistic name, and the
@@ -189,7 +189,12 @@ public class TrackSelectionScreenController : BaseMonoBehaviour
             LeaderboardsService.GetLeaderboard(raceType.ToString() + StatisticType.Weekly.ToString()).Then(leaderboard =>
             {
                 ShowWeekly(rulesData.GetLeaderboardData(raceType.ToString() + StatisticType.Weekly.ToString()), leaderboard);
-            }).Catch(Debug.LogException);
+            }).Catch(ex =>
+            {
+                Debug.LogException(ex);
+                LoadingPanel.SetActive(false);
+                forceWeeklyLeaderboardUpdate = true;
+            });
         }
         else
         {
@@ -217,7 +222,12 @@ public class TrackSelectionScreenController : BaseMonoBehaviour
             LeaderboardsService.GetLeaderboard(raceType.ToString() + StatisticType.Daily.ToString()).Then(leaderboard =>
             {
                 ShowDaily(rulesData.GetLeaderboardData(raceType.ToString() + StatisticType.Daily.ToString()), leaderboard);
-            }).Catch(Debug.LogException);
+            }).Catch(ex =>
+            {
+                Debug.LogException(ex);
+                LoadingPanel.SetActive(false);
+                forceDailyLeaderboardUpdate = true;
+            });
         }
         else
         {

@@ -22,10 +22,10 @@ public class VehiclesController : BaseMonoBehaviour {
   }
 
   public void ShowVehicle(VehicleType vehicleType, Transform spawnPoint) {
-    HideVehicles();
-    this.spawnPoint = spawnPoint;
     // VehicleType values must match prefab order and stay below the vehicle count.
     currentVehicleIndex = (int) vehicleType;
+    HideVehicles();
+    this.spawnPoint = spawnPoint;
     var currentVehicle = vehicles[currentVehicleIndex];
     currentVehicle.transform.position = spawnPoint.transform.position;
     currentVehicle.transform.rotation = spawnPoint.transform.rotation;

@@ -27,6 +27,15 @@ namespace CameraStates
             currentDistance = initialDistance;
         }
 
+        public override void Exit()
+        {
+            base.Exit();
+
+            // Puts back the offset the wall-clip logic may have shortened, so the next Enter reads
+            // the same maximum distance.
+            cam.transform.localPosition = -Vector3.forward * initialDistance;
+        }
+
         public override void Play()
         {
             // Tilt follows sideways velocity in the target's local space, doubled and clamped to
@@ -139,12 +148,12 @@ namespace CameraStates
 
         private void SetCameraTargetData(CameraTargetData cameraTargetData)
         {
-            // Per-vehicle distance and height apply only in Racing mode; they overwrite the shared
-            // data object currentCameraFollowData points to.
+            // Per-vehicle distance and height apply only in Racing mode; they go into a copy, so the
+            // shared preset currentCameraFollowData points to keeps its own.
             if (cameraTargetData != null && (Config.settingsData.cameraMode == CameraMode.Racing))
             {
-                currentCameraFollowData.distance = cameraTargetData.distance;
-                currentCameraFollowData.height = cameraTargetData.height;
+                currentCameraFollowData = new CameraFollowData(currentCameraFollowData.heightDamping, currentCameraFollowData.rotationDamping,
+                    cameraTargetData.height, cameraTargetData.distance);
             }
         }
 
@@ -153,8 +162,8 @@ namespace CameraStates
             switch (Config.settingsData.cameraMode)
             {
                 case CameraMode.Racing:
-                    // Assigns a reference, not a copy, so later edits through
-                    // currentCameraFollowData change this preset.
+                    // Assigns a reference, not a copy; SetCameraTargetData copies it before any
+                    // per-vehicle change.
                     currentCameraFollowData = thirdPersonCameraFollowData;
                     break;
 

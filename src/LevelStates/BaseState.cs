@@ -105,8 +105,8 @@ namespace LevelStates {
 		}
 
 		/// <summary>
-		/// Shows 3, 2, 1, 0 and then -1, five texts in all, 0.6 s apart, so the race starts about 3
-		/// s after entry.
+		/// Shows 3, 2, 1, 0 and then -1, five texts in all, 0.6 s apart, so the race starts 2.4 s
+		/// after entry.
 		/// </summary>
 		protected IEnumerator CountdownRoutine() {
 			count = TOTAL_COUNT;
@@ -115,9 +115,9 @@ namespace LevelStates {
 
 			Singleton<AudioSystem>.Instance.PlayAudioClip("Countdown", AudioLayer.Gameplay, false);
 
-			// The loop runs while count is -1 or more, so the last pass lowers it to -2 before the
+			// The loop runs while count is above -1, so the last pass lowers it to -1 before the
 			// exit.
-			while (count >= -1) {
+			while (count > -1) {
 				count --;
 
 				yield return new WaitForSeconds(0.6f);

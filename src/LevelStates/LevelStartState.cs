@@ -27,10 +27,10 @@ namespace LevelStates {
 
 			level.race.SetInitialSpawnPoint(stagesController.CurrentTrackController.spawnPoint);
 
-			// The vehicle controller is set up with the current vehicle before ShowVehicle swaps
-			// to the race vehicle type.
-			vehicleController.Init(level, levelController.vehiclesController.CurrentVehicle);
+			// ShowVehicle swaps to the race vehicle type first, so the vehicle controller is set up
+			// with the vehicle shown for the race.
 			vehiclesController.ShowVehicle(level.vehicleType, stagesController.CurrentTrackController.spawnPoint);
+			vehicleController.Init(level, levelController.vehiclesController.CurrentVehicle);
 
 			CameraController.Instance.ToFollowState(vehiclesController.CurrentVehicle.transform);
 

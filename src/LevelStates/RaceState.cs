@@ -152,10 +152,13 @@ namespace LevelStates
                 Singleton<InputSystem>.Instance.handbrake
             ));
 
-            // Keyboard input, when in use, replaces the input set just above for this frame.
-            if (Singleton<InputSystem>.Instance.keyboardInputData.IsInUse)
+            // Keyboard input, when in use, replaces the input set just above for this frame; its
+            // boost is held back the same way when none is left.
+            InputData keyboardInputData = Singleton<InputSystem>.Instance.keyboardInputData;
+            if (keyboardInputData.IsInUse)
             {
-                vehicleController.SetInput(Singleton<InputSystem>.Instance.keyboardInputData);
+                vehicleController.SetInput(new InputData(keyboardInputData.gas, keyboardInputData.brake, keyboardInputData.steer,
+                    level.vehicle.boost.HasAny ? keyboardInputData.boost : 0, keyboardInputData.pitch, keyboardInputData.handbrake));
             }
         }
 

@@ -5,7 +5,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly int startFrame = Time.frameCount;
         readonly bool offline = Environment.GetEnvironmentVariable("UNITY_OFFLINE") == "1";
@@ -37,6 +37,10 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return new Texture2D(1, 1); }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -68,6 +68,10 @@ public class GameplayTests
             Assert.Null(UnityEngine.Object.FindObjectOfType<Light>().flare);
             Assert.False(UnityEngine.Object.FindObjectOfType<OBDAVIO_VehicleCamera>().GetComponent<FlareLayer>().enabled);
         });
+
+        // A stored choice is kept and spawned.
+        PlayerPrefs.SetInt("SelectedVehicleIndex", 0);
+        Play("freeRoamMode", false, player => Assert.Equal("vehicle0(Clone)", player.name));
     }
 
     [Fact]

@@ -10,13 +10,13 @@ using Xunit;
 public class RaceTests
 {
     const string Picks = "tap selectButton\nwait 1\ntap easyButton\nwait 1\n";
-    const string Again = "tap playButton\nwait 1\n" + Picks + "tap selectButton\nwait 3.2\n";
+    const string Again = "tap playButton\nwait 1\n" + Picks + "tap selectButton\nwait 2.6\n";
     const string Race = "wait 5\n" + Again;
     const string Gas = "press gasButtonController\n";
     const string Car = "Travis(Clone) (";
     const string At = "where Travis(Clone)\n";
     const string Fall = Gas + "press rightButtonController\nwait 3\n";
-    const string Win = Gas + "wait 10\n";
+    const string Win = Gas + "wait 10.5\n";
     const string Title = "titleScreenController/playButton [button]";
     const string Return = "tap raceWinScreenController/returnButton\nwait 2\n";
 
@@ -50,7 +50,7 @@ public class RaceTests
     public void LevelStartShowsTrackAndChosenVehicleThenCountsDownToTheRace()
     {
         string output = Host.Run("wait 5\ntap playButton\nwait 1\ntap nextVehicleButton\nwait 1\n" + Picks + "tap selectButton\nkey UpArrow down\n"
-            + "wait 0.1\nscreen\nwait 0.6\nscreen\nwait 0.6\nscreen\nwait 0.6\nscreen\nwait 1\nwhere Bull(Clone)\nwait 0.3\nscreen\nwhere camera\n"
+            + "wait 0.1\nscreen\nwait 0.6\nscreen\nwait 0.6\nscreen\nwait 0.6\nscreen\nwait 0.4\nwhere Bull(Clone)\nwait 0.3\nscreen\nwhere camera\n"
             + "wait 0.5\nwhere Bull(Clone)", "", Host.Title(t => t["startingItems"] = new JsonArray("Bull")));
 
         string[] screens = Screens(output);
@@ -84,6 +84,8 @@ public class RaceTests
 
         List<float[]> boost = Read(output, "boostValueImage fill ");
         Assert.True(boost[0][0] < 0.8f && boost[1][0] <= boost[0][0] && boost[2][0] > boost[1][0], "boost drains, waits 3 s, refills");
+        List<float[]> held = Read(Host.Run(Race + "key UpArrow down\nkey F down\nwait 1\nscreen\nwait 4\nscreen"), "boostValueImage fill ");
+        Assert.True(held[0][0] < 0.8f && held[1][0] == 0f, "boost held on the keyboard drains and does not refill");
         List<float[]> time = Read(output, "timeValueText: ");
         Assert.True(time[0][0] < 17f && time[1][0] > time[0][0] + 15f, "the timer runs down and the checkpoint adds 20 s");
         Shows(Screens(output)[2], "Gameplay [audio Checkpoint]", "checkpointsReachedText: 1", "checkpoint1/checkpoint [mesh]");
@@ -171,24 +173,24 @@ public class RaceTests
     [Fact]
     public void WinShowsTimeCheckpointsAndPrizeThenReplayAndReturnGrantCoinsAndSubmitBetterTimes()
     {
-        string[] screens = Screens(Host.Run(Race + Win + "screen\ntap replayButton\nwait 0.5\nscreen\nwait 3.2\n" + Win + "screen\n"
+        string[] screens = Screens(Host.Run(Race + Win + "screen\ntap replayButton\nwait 0.5\nscreen\nwait 2.6\n" + Win + "screen\n"
             + Return + "screen\ntap playButton\nwait 1\nscreen\n" + Picks + "screen\ntap dailyButton\nwait 1\nscreen"));
 
         Assert.StartsWith(" [audio RaceWin]", screens[1]);
-        Shows(screens[1], "totalTimeText: 9.73", "totalCheckpointsText: 2", "totalPrizeText: 120", "replayButton [button]");
+        Shows(screens[1], "totalTimeText: 9.70", "totalCheckpointsText: 2", "totalPrizeText: 120", "replayButton [button]");
         string replay = screens[1].After("analytics race_win_replay_event").After("ad interstitial show");
         replay.After("playfab AddUserVirtualCurrency CO 240 -> ok");
-        replay.After("playfab UpdatePlayerStatistics EasyDaily=-973 -> ok").After("playfab UpdatePlayerStatistics EasyWeekly=-973 -> ok");
+        replay.After("playfab UpdatePlayerStatistics EasyDaily=-970 -> ok").After("playfab UpdatePlayerStatistics EasyWeekly=-970 -> ok");
         Shows(screens[2], "countdownText: 3", "checkpointsReachedText: 0");
 
         float time = Read(screens[3], "raceWinScreenController/totalTimeText: ")[0][0];
-        Assert.True(time > 9.73f, "the second race is slower: " + time);
+        Assert.True(time > 9.70f, "the second race is slower: " + time);
         string back = screens[3].After("analytics race_win_return_event").After("ad interstitial show").After("playfab AddUserVirtualCurrency CO 240 -> ok");
         Assert.DoesNotContain("UpdatePlayerStatistics", back);
         Shows(screens[4], " [audio Menus]", Title);
         Shows(screens[5], "vehicleSelectionScreenController/playerPanelController/coinsText: 580");
-        Shows(screens[6], "weeklyPanelController/scoresContent/scoreTextPrefab(Clone): 1. Racer 9.73 (you)");
-        Shows(screens[7], "dailyPanelController/scoresContent/scoreTextPrefab(Clone): 1. Racer 9.73 (you)");
+        Shows(screens[6], "weeklyPanelController/scoresContent/scoreTextPrefab(Clone): 1. Racer 9.70 (you)");
+        Shows(screens[7], "dailyPanelController/scoresContent/scoreTextPrefab(Clone): 1. Racer 9.70 (you)");
     }
 
     [Fact]
