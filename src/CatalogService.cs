@@ -25,11 +25,15 @@ public static class CatalogService {
         };
 
         PlayFabClientAPI.GetCatalogItems(getCatalogRequest, (result) => {
-            Catalog catalog = CatalogFromPlayFabCatalog(result.Catalog);
-            if (catalog != null && !catalog.IsEmpty) {
-                promise.Resolve(catalog);
-            } else {
-                promise.Reject(new Exception(CATALOG_ERROR_MESSAGE));
+            try {
+                Catalog catalog = CatalogFromPlayFabCatalog(result.Catalog);
+                if (catalog != null && !catalog.IsEmpty) {
+                    promise.Resolve(catalog);
+                } else {
+                    promise.Reject(new Exception(CATALOG_ERROR_MESSAGE));
+                }
+            } catch (Exception e) {
+                promise.Reject(e);
             }
         }, (error) => {
             promise.Reject(new Exception(error.ErrorMessage));
@@ -45,14 +49,20 @@ public static class CatalogService {
     public static Promise<CatalogItem> GetCatalogItem(string id) {
         var promise = new Promise<CatalogItem>();
 
-        GetCatalogItemsRequest getCatalogRequest = new GetCatalogItemsRequest();
+        GetCatalogItemsRequest getCatalogRequest = new GetCatalogItemsRequest {
+            CatalogVersion = Config.catalogVersion
+        };
 
         PlayFabClientAPI.GetCatalogItems(getCatalogRequest, (result) => {
-            var playFabCatalogItem = result.Catalog.FirstOrDefault((item) => item.ItemId == id);
-            if (playFabCatalogItem != null) {
-                promise.Resolve(CatalogItemFromPlayFabCatalogItem(playFabCatalogItem));
-            } else {
-                promise.Reject(new Exception(CATALOG_ITEM_ERROR_MESSAGE));
+            try {
+                var playFabCatalogItem = result.Catalog.FirstOrDefault((item) => item.ItemId == id);
+                if (playFabCatalogItem != null) {
+                    promise.Resolve(CatalogItemFromPlayFabCatalogItem(playFabCatalogItem));
+                } else {
+                    promise.Reject(new Exception(CATALOG_ITEM_ERROR_MESSAGE));
+                }
+            } catch (Exception e) {
+                promise.Reject(e);
             }
         }, (error) => {
             promise.Reject(new Exception(error.ErrorMessage));
@@ -98,7 +108,7 @@ public static class CatalogService {
     public static CatalogItem CatalogItemFromPlayFabCatalogItem(PlayFab.ClientModels.CatalogItem catalogItem) {
 
         // ItemClass must match an ItemType member name exactly, because Enum.Parse here is
-        // case-sensitive and throws otherwise.
+        // case-sensitive and throws otherwise; the catalog requests reject with that exception.
         var itemType = string.IsNullOrEmpty(catalogItem.ItemClass) ? ItemType.None : (ItemType)Enum.Parse(typeof(ItemType), catalogItem.ItemClass);
 
         CatalogItem item;
@@ -125,10 +135,11 @@ public static class CatalogService {
 
     /// <summary>
     /// Only coins (CO) are read. A bundle without a CO entry yields 0, because TryGetValue leaves
-    /// the out value at its default.
+    /// the out value at its default; so does an item with no bundle or no bundled currencies.
     /// </summary>
     private static int GetPrizeBundledCoins(PlayFab.ClientModels.CatalogItem catalogItem) {
         uint coins;
+        if (catalogItem.Bundle == null || catalogItem.Bundle.BundledVirtualCurrencies == null) return 0;
         catalogItem.Bundle.BundledVirtualCurrencies.TryGetValue(CurrencyCode.CO.ToString(), out coins);
         return (int)coins;
     }

@@ -17,7 +17,11 @@ public class CheckpointsReachedPrizeSystem
 
         CurrencyService.AddCurrency(CurrencyCode.CO, checkpointCollectedAmount)
 			.Then(promise.Resolve)
-		.Catch(Debug.LogException);
+		.Catch(exception =>
+		{
+			Debug.LogException(exception);
+			promise.Reject(exception);
+		});
 
 		return promise;
 	}

@@ -21,7 +21,10 @@ public class FacebookAvatarURLSystem {
                     promise.Reject(exception);
                 });
             })
-            .Catch(Debug.LogException);
+            .Catch(exception => {
+                Debug.LogException(exception);
+                promise.Reject(exception);
+            });
 
         return promise;
     }

@@ -13,13 +13,12 @@ public class FacebookLoginPrizeSystem {
         
         InventoryService.PurchaseItem(catalogPrize.id, CurrencyCode.CO, 0).Then(prize => {
             return InventoryService.ConsumeItem(prize.instanceID, 1).Then(() => {
+                Item item = player.inventory.GetPrizeById(catalogPrize.id);
+                player.inventory.ConsumePrize(item);
+                player.coins.IncreaseValue(catalogPrize.bundledCoins);
                 promise.Resolve();
-            }).Catch(promise.Reject);
-        });
-        
-        Item item = player.inventory.GetPrizeById(catalogPrize.id);
-        player.inventory.ConsumePrize(item);
-        player.coins.IncreaseValue(catalogPrize.bundledCoins);
+            });
+        }).Catch(promise.Reject);
 
         return promise;
 

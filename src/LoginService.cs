@@ -58,17 +58,18 @@ public static class LoginService {
         // device's unique identifier.
         LoginWithCustomIDRequest loginRequest = new LoginWithCustomIDRequest {
             CreateAccount = true,
-            CustomId = SystemInfo.deviceUniqueIdentifier,
+            CustomId = customID ?? SystemInfo.deviceUniqueIdentifier,
             InfoRequestParameters = playerCombinedInfoParams
         };
 
         try {
             PlayFabClientAPI.LoginWithCustomID(loginRequest, (result) => {
                 // New accounts, or ones left without a display name, get the default name before
-                // the login promise resolves.
+                // the login promise resolves; the login rejects when naming fails.
                 if (result.NewlyCreated || string.IsNullOrEmpty(result.InfoResultPayload.PlayerProfile.DisplayName)) {
                     UpdatePlayerName(Config.playerDefaultName)
-                        .Then(() => promise.Resolve());
+                        .Then(() => promise.Resolve())
+                        .Catch(promise.Reject);
                 } else {
                     promise.Resolve();
                 }

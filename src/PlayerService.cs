@@ -62,6 +62,8 @@ public static class PlayerService {
                 AccessToken.CurrentAccessToken.TokenString;
             if (linkFacebookIDRequest.AccessToken != null) {
                 PlayFabClientAPI.LinkFacebookAccount(linkFacebookIDRequest, OnSuccess, OnError);
+            } else {
+                promise.Reject(new Exception(FACEBOOK_LOGIN_ERROR_MESSAGE));
             }
         });
         

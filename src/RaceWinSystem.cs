@@ -15,7 +15,11 @@ public class RaceWinSystem
 
 		CurrencyService.AddCurrency(CurrencyCode.CO, totalCoins * 2)
 			.Then(promise.Resolve)
-		.Catch(Debug.LogException);
+		.Catch(exception =>
+		{
+			Debug.LogException(exception);
+			promise.Reject(exception);
+		});
 
 		return promise;
 	}

@@ -123,7 +123,7 @@ namespace GameStates
     {
         /// <summary>
         /// One count each for the catalog, publisher data, rules data and player requests;
-        /// InitSystems runs only after all four have reported.
+        /// InitSystems runs only after all four have succeeded.
         /// </summary>
         private const int READY = 4;
         private int state;
@@ -132,28 +132,29 @@ namespace GameStates
         {
             base.Enter();
 
+            // Counts again from zero each time, since a failed load comes back here through the
+            // no-connection screen.
+            state = 0;
             initScreenController.Show();
             loadingPanelController.Show();
 
-            // The three Done callbacks have no error handler, so if one of these requests fails,
-            // the counter never reaches READY and the state stays on the loading screen.
+            // A failed request counts nothing and goes to the no-connection screen, whose Try
+            // again starts over.
             CatalogService.GetCatalog().Then(catalog => game.catalog = catalog).Done(catalog =>
                 {
                     ToNextScreen();
-                });
+                }, OnLoadError);
 
             PublisherDataService.GetPublisherData().Then(publisherData => game.publisherData = publisherData).Done(publisherData =>
                 {
                     ToNextScreen();
-                });
+                }, OnLoadError);
 
             RulesDataService.GetRulesData().Then(rulesData => game.rulesData = rulesData).Done(rulesData =>
                 {
                     ToNextScreen();
-                });
+                }, OnLoadError);
 
-            // A failed player fetch still counts toward READY, so InitSystems can run while
-            // game.player is still unset.
             PlayerService.GetPlayer().Then(player =>
                 {
                     game.player = player;
@@ -161,11 +162,13 @@ namespace GameStates
                     // Config get them.
                     Config.settingsData = player.playerData.settingsData;
                     ToNextScreen();
-                }).Catch(ex =>
-                    {
-                        Debug.LogException(ex);
-                        ToNextScreen();
-                    });
+                }).Catch(OnLoadError);
+        }
+
+        private void OnLoadError(Exception ex)
+        {
+            Debug.LogException(ex);
+            gameController.ToNoConnectionState();
         }
 
         public override void Exit()
@@ -485,14 +488,14 @@ namespace GameStates
 
         private void GuestLogin()
         {
-            LoginService.PlayFabLoginWithCustomID(Config.deviceID).Then(gameController.ToDataInitState);
+            LoginService.PlayFabLoginWithCustomID(Config.deviceID).Then(gameController.ToDataInitState).Catch(ex => gameController.ToNoConnectionState());
             // The event is logged as soon as sign-in starts, not when it succeeds.
             FirebaseAnalytics.LogEvent("guest_login");
         }
 
         private void FacebookLogin()
         {
-            LoginService.PlayFabLoginWithFacebook().Then(gameController.ToDataInitState);
+            LoginService.PlayFabLoginWithFacebook().Then(gameController.ToDataInitState).Catch(ex => gameController.ToNoConnectionState());
             FirebaseAnalytics.LogEvent("facebook_login");
         }
 
@@ -519,20 +522,21 @@ namespace GameStates
         {
             base.Enter();
 
-            // If fetching the picture URL fails it still counts, but a failed avatar update is
-            // only logged and never counts, so READY is not reached.
+            // Each path counts once, whether it succeeds or fails.
             PlayerService.GetFacebookPictureURL(null).Then(OnGetFacebookPictureURLSuccess).Catch(ex =>
                 {
                     ToNextScreen();
                 });
-            // A failed GetUser counts nothing either, because it has no handler.
             UserService.GetUser(game.player.user.playFabID).Then(user =>
                 {
                     return PlayerService.UpdatePlayerName(user.fullName).Then(ToNextScreen).Catch(ex =>
                         {
                             ToNextScreen();
                         });
-                });
+                }).Catch(ex =>
+                    {
+                        ToNextScreen();
+                    });
 
             initScreenController.Show();
             loadingPanelController.Show();
@@ -547,7 +551,11 @@ namespace GameStates
 
         public void OnGetFacebookPictureURLSuccess(string pictureURL)
         {
-            PlayerService.UpdatePlayerAvatarURL(pictureURL).Then(ToNextScreen).Catch(Debug.LogException);
+            PlayerService.UpdatePlayerAvatarURL(pictureURL).Then(ToNextScreen).Catch(ex =>
+                {
+                    Debug.LogException(ex);
+                    ToNextScreen();
+                });
         }
 
         public void ToNextScreen()

@@ -439,7 +439,8 @@ namespace PlayFab
 
         static Account NewAccount()
         {
-            var account = new Account { Id = "P" + (accounts.Count + 1) };
+            // Ids are 16 hex digits, as the server's are.
+            var account = new Account { Id = (accounts.Count + 1).ToString("X16") };
             account.Currency[Coins] = startingCoins;
             accounts.Add(account);
             foreach (string id in startingItems)

@@ -197,5 +197,11 @@ namespace RSG
         {
             On(v => Promise.Run(Promise.NoResult(() => onResolved(v)), _ => { }, Debug.LogException), Debug.LogException);
         }
+
+        /// <summary>Ends the chain: a rejection goes to onRejected; an exception from onResolved is logged.</summary>
+        public void Done(Action<T> onResolved, Action<Exception> onRejected)
+        {
+            On(v => Promise.Run(Promise.NoResult(() => onResolved(v)), _ => { }, Debug.LogException), onRejected);
+        }
     }
 }

@@ -78,6 +78,11 @@ public class CallTests : IClassFixture<SignedInScene>
 
         Assert.Contains("playfab ConsumeItem", Printed.After("playfab PurchaseItem FacebookConnect CO 0 -> ok"));
         Assert.Equal(coins + 200, scene.game.player.coins.value);
+
+        // A prize the server no longer sells: the claim rejects and adds nothing.
+        var withdrawn = new CatalogPrize(ItemType.Prize, "FacebookConnectLaunch", prize.displayName, prize.description, 500);
+        Assert.NotNull(scene.Settle(FacebookLoginPrizeSystem.Apply(scene.game.player, withdrawn)));
+        Assert.Equal(coins + 200, scene.game.player.coins.value);
     }
 
     [Fact]
@@ -143,6 +148,26 @@ public class CallTests : IClassFixture<SignedInScene>
         Assert.Equal(new Vector3(1, 2, 3), cameraController.transform.position);
         cameraController.ToOrbitState(UnityEngine.Object.FindObjectOfType<LevelController>().vehiclesController.CurrentVehicle.transform);
         Assert.Equal(orbitFieldOfView, camera.fieldOfView);
+    }
+
+    [Fact]
+    public void FollowingAgainAfterTheWallClipPulledTheCameraInGoesBackToTheFullDistance()
+    {
+        CameraController cameraController = CameraController.Instance;
+        Transform camera = cameraController.GetComponentInChildren<Camera>().transform;
+        Transform vehicle = UnityEngine.Object.FindObjectOfType<LevelController>().vehiclesController.CurrentVehicle.transform;
+        cameraController.ToFollowState(vehicle);
+        EngineHost.Frame();
+        float distance = camera.localPosition.magnitude;
+
+        // Where the wall-clip logic leaves the camera while a wall stands behind the car.
+        camera.localPosition = -Vector3.forward;
+        cameraController.ToFollowState(vehicle);
+        EngineHost.Run(1);
+
+        Assert.Equal(6f, distance, 3);
+        Assert.Equal(distance, camera.localPosition.magnitude, 3);
+        cameraController.ToOrbitState(vehicle);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 /// <summary>
@@ -52,13 +53,30 @@ public class StartTests
             .Replace("\"launchMode\": 0", "\"launchMode\": 1")
             .Replace("\"raceType\": 0, \"vehicleType\": 0", "\"raceType\": 1, \"vehicleType\": 2"));
 
-        string output = Host.Run("wait 5\nscreen", "\"" + config + "\"");
+        string output = Host.Run("wait 5\nscreen\nkey UpArrow down\nwait 1\nwhere Tiger(Clone)", "\"" + config + "\"");
 
         Assert.DoesNotContain("playfab", output);
         Assert.Contains("vehiclesController/Tiger(Clone) [mesh]", output);
+        Assert.NotEqual("0", output.After("Tiger(Clone) (").Split(')')[0].Split(", ")[2]);
         Assert.Contains("mediumTrackControllers/mediumTrack0 [mesh]", output);
         Assert.Contains("levelScreenController/totalCheckpointsText: 4", output);
         Assert.Contains("inputPanelsController/pauseButton [button]", output);
+    }
+
+    [Fact]
+    public void AFailedSignInOrLoadShowsTheNoConnectionScreen()
+    {
+        const string NoConnection = "noConnectionScreenController/tryAgainButton [button]";
+        // A catalog item whose class names no item type.
+        Assert.Contains(NoConnection, Host.Run("wait 5\nscreen", "", Host.Title(t => t["catalog"][1]["class"] = "vehicle")));
+        // This device's account, whose saved settings don't read.
+        var player = new JsonObject { ["customId"] = UnityEngine.SystemInfo.deviceUniqueIdentifier, ["data"] = new JsonObject { ["SettingsData"] = "not json" } };
+        Assert.Contains(NoConnection, Host.Run("wait 5\nscreen", "", Host.Title(t => t["players"] = new JsonArray(player))));
+
+        // A default name the server refuses.
+        string config = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(config, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json")).Replace("\"Racer\"", "\"Al\""));
+        Assert.Contains(NoConnection, Host.Run("wait 5\nscreen", "\"" + config + "\"").After("UpdateUserTitleDisplayName Al -> error"));
     }
 
     [Fact]
