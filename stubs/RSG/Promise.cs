@@ -195,7 +195,7 @@ namespace RSG
         /// <summary>Ends the chain: a rejection, or an exception from onResolved, is logged.</summary>
         public void Done(Action<T> onResolved)
         {
-            On(v => Promise.Run(Promise.NoResult(() => onResolved(v)), _ => { }, Debug.LogException), Debug.LogException);
+            Done(onResolved, Debug.LogException);
         }
 
         /// <summary>Ends the chain: a rejection goes to onRejected; an exception from onResolved is logged.</summary>

@@ -43,6 +43,16 @@ static class Host
     }
 
     /// <summary>
+    /// A copy of the host's config.json, changed by edit, as the host's argument.
+    /// </summary>
+    public static string Config(Func<string, string> edit)
+    {
+        string path = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(path, edit(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json"))));
+        return "\"" + path + "\"";
+    }
+
+    /// <summary>
     /// The part of the output after the first line that contains marker.
     /// </summary>
     public static string After(this string output, string marker)

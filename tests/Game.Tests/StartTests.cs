@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -48,12 +46,11 @@ public class StartTests
     [Fact]
     public void TestLaunchModeGoesStraightIntoTheConfiguredRace()
     {
-        string config = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(config, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json"))
+        string config = Host.Config(text => text
             .Replace("\"launchMode\": 0", "\"launchMode\": 1")
             .Replace("\"raceType\": 0, \"vehicleType\": 0", "\"raceType\": 1, \"vehicleType\": 2"));
 
-        string output = Host.Run("wait 5\nscreen\nkey UpArrow down\nwait 1\nwhere Tiger(Clone)", "\"" + config + "\"");
+        string output = Host.Run("wait 5\nscreen\nkey UpArrow down\nwait 1\nwhere Tiger(Clone)", config);
 
         Assert.DoesNotContain("playfab", output);
         Assert.Contains("vehiclesController/Tiger(Clone) [mesh]", output);
@@ -74,9 +71,8 @@ public class StartTests
         Assert.Contains(NoConnection, Host.Run("wait 5\nscreen", "", Host.Title(t => t["players"] = new JsonArray(player))));
 
         // A default name the server refuses.
-        string config = Path.Combine(Path.GetTempPath(), "config-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(config, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json")).Replace("\"Racer\"", "\"Al\""));
-        Assert.Contains(NoConnection, Host.Run("wait 5\nscreen", "\"" + config + "\"").After("UpdateUserTitleDisplayName Al -> error"));
+        string config = Host.Config(text => text.Replace("\"Racer\"", "\"Al\""));
+        Assert.Contains(NoConnection, Host.Run("wait 5\nscreen", config).After("UpdateUserTitleDisplayName Al -> error"));
     }
 
     [Fact]
