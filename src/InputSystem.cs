@@ -25,9 +25,9 @@ public class InputSystem : Singleton<InputSystem>
 
 	private float GetPitchInput()
 	{
-		float mask1 = Input.GetKey(KeyCode.Keypad8) ? 1 : 0,
-			mask2 = Input.GetKey(KeyCode.Keypad2) ? -1 : 0;
+		float pitchUp = Input.GetKey(KeyCode.Keypad8) ? 1 : 0,
+			pitchDown = Input.GetKey(KeyCode.Keypad2) ? -1 : 0;
 
-		return mask1 + mask2;
+		return pitchUp + pitchDown;
 	}
 }

@@ -107,11 +107,11 @@ public static class PlayerService {
         try {
             FB.API("/" + (facebookID == null ? "me" : facebookID) + "?fields=picture.type(square)", HttpMethod.GET, result => {
                 string pictureUrl = string.Empty;
-                IDictionary<string, object> dictionary;
-                if (Utilities.TryGetValue(result.ResultDictionary, "picture", out dictionary)) {
-                    IDictionary<string, object> dictionary2;
-                    if (Utilities.TryGetValue(dictionary, "data", out dictionary2)) {
-                        Utilities.TryGetValue(dictionary2, "url", out pictureUrl);
+                IDictionary<string, object> picture;
+                if (Utilities.TryGetValue(result.ResultDictionary, "picture", out picture)) {
+                    IDictionary<string, object> pictureData;
+                    if (Utilities.TryGetValue(picture, "data", out pictureData)) {
+                        Utilities.TryGetValue(pictureData, "url", out pictureUrl);
                     }
                 }
                 promise.Resolve(pictureUrl);
