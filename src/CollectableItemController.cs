@@ -49,8 +49,8 @@ public class CollectableItemController : BaseMonoBehaviour
 
     private void OnTriggerEnter(Collider collider)
     {
-        // Only layer 9 colliders trigger collection.
-        if (collider.gameObject.layer != 9)
+        // Only colliders on the Player layer trigger collection.
+        if (collider.gameObject.layer != (int) CollisionLayer.Player)
         {
             return;
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Trigger volume that raises a static event when a layer 9 object enters it.
+/// Trigger volume that raises a static event when an object on the Player layer enters it.
 /// </summary>
 public class OutOfBoundsDetector : BaseMonoBehaviour
 {
@@ -24,7 +24,7 @@ public class OutOfBoundsDetector : BaseMonoBehaviour
 
     private void OnTriggerEnter(Collider collider)
     {
-        if (collider.gameObject.layer != 9)
+        if (collider.gameObject.layer != (int) CollisionLayer.Player)
         {
             return;
         }

@@ -79,7 +79,7 @@ public class SettingsPanelController : BaseMonoBehaviour
 			Singleton<AudioSystem>.Instance.MuteMusic();
 		}
 
-		if ((int) Config.settingsData.musicMode == 0)
+		if (Config.settingsData.musicMode == AudioMode.On)
 		{
 			Singleton<AudioSystem>.Instance.UnMuteMusic();
 		}
@@ -94,7 +94,7 @@ public class SettingsPanelController : BaseMonoBehaviour
 			Singleton<AudioSystem>.Instance.MuteSFXs();
 		}
 
-		if ((int) Config.settingsData.sfxsMode == 0)
+		if (Config.settingsData.sfxsMode == AudioMode.On)
 		{
 			Singleton<AudioSystem>.Instance.UnMuteSFXs();
 		}

@@ -8,7 +8,7 @@ public class VehicleCollisionBehaviour : MonoBehaviour {
   public static event VehicleTriggerEnterEventHandler VehicleTriggerEnterEvent = delegate(GameObject obj) { };
   
   private void OnTriggerEnter(Collider collider) {
-    if (collider.gameObject.layer == 8) {
+    if (collider.gameObject.layer == (int) CollisionLayer.Collectable) {
       VehicleTriggerEnterEvent(collider.gameObject);
     }
   }

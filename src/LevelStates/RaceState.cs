@@ -50,9 +50,9 @@ namespace LevelStates
 
         public void OnVehicleCollisionEvent(GameObject collectableItem)
         {
-            // Only objects on layer 8 are treated as collectables; their tag must parse as a
+            // Only objects on the Collectable layer count as collectables; their tag must parse as a
             // TagType name, otherwise Enum.Parse throws.
-            if (collectableItem.layer == 8)
+            if (collectableItem.layer == (int) CollisionLayer.Collectable)
             {
                 TagType tagType = (TagType)System.Enum.Parse(typeof(TagType), collectableItem.tag);
 
