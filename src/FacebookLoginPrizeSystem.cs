@@ -5,7 +5,7 @@ using UnityEngine;
 public class FacebookLoginPrizeSystem {
     
     /// <summary>
-    /// Renderea, consume y entrega la recompensa al usuario
+    /// Compra, consume y entrega la recompensa al usuario
     /// </summary>
     public  static Promise Apply(Player player, CatalogPrize catalogPrize) {
 

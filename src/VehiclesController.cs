@@ -34,7 +34,7 @@ public class VehiclesController : BaseMonoBehaviour {
 
   public void ShowNextVehicle() {
     // Wraps from the last vehicle to the first; with 3 vehicles, index 2 becomes 0.
-    currentVehicleIndex = currentVehicleIndex < vehicles.Count - 1 ? currentVehicleIndex + 1 : currentVehicleIndex = 0;
+    currentVehicleIndex = currentVehicleIndex < vehicles.Count - 1 ? currentVehicleIndex + 1 : 0;
     // Reuses the spawn point from the last ShowVehicle call, so that call must come first.
     ShowVehicle(CurrentVehicleType, spawnPoint);
   }
@@ -46,14 +46,14 @@ public class VehiclesController : BaseMonoBehaviour {
   }
 
   private void HideVehicles() {
-    vehicles.Where(drone => drone != vehicles[currentVehicleIndex]).ToList()
+    vehicles.Where(vehicle => vehicle != vehicles[currentVehicleIndex]).ToList()
       .ForEach(vehicle => { vehicle.SetActive(false); });
   }
 
   private void InstantiateVehicle(GameObject prefab) {
-    var drone = Instantiate(prefab, transform);
+    var vehicle = Instantiate(prefab, transform);
     // Every instance starts hidden under this controller until shown.
-    drone.SetActive(false);
-    vehicles.Add(drone);
+    vehicle.SetActive(false);
+    vehicles.Add(vehicle);
   }
 }
