@@ -71,10 +71,10 @@ public static class PlayerDataService {
     public static Dictionary<string, string> PlayerDataToPlayFabPlayerData(PlayerData playerData) {
         var playFabData = new Dictionary<string, string>();
 
-        playFabData.Add("HasAcceptedPrivacy", playerData.hasAcceptedPrivacy.ToString());
-        playFabData.Add("NoAds", playerData.noAds.ToString());
-        playFabData.Add("AnalyticsData", JsonUtility.ToJson(playerData.analyticsData));
-        playFabData.Add("SettingsData", JsonUtility.ToJson(playerData.settingsData));
+        playFabData.Add(PlayerData.HAS_ACCEPTED_PRIVACY, playerData.hasAcceptedPrivacy.ToString());
+        playFabData.Add(PlayerData.NO_ADS_KEY, playerData.noAds.ToString());
+        playFabData.Add(PlayerData.ANALYTICS_DATA_KEY, JsonUtility.ToJson(playerData.analyticsData));
+        playFabData.Add(PlayerData.SETTINGS_DATA_KEY, JsonUtility.ToJson(playerData.settingsData));
 
         return playFabData;
     }
@@ -87,7 +87,7 @@ public static class PlayerDataService {
         PlayerData playerData = new PlayerData();
 
         UserDataRecord hasAcceptedPrivacy;
-        resultData.TryGetValue("HasAcceptedPrivacy", out hasAcceptedPrivacy);
+        resultData.TryGetValue(PlayerData.HAS_ACCEPTED_PRIVACY, out hasAcceptedPrivacy);
         if (hasAcceptedPrivacy != null) {
             // Convert.ToBoolean reads the "True" or "False" written by
             // PlayerDataToPlayFabPlayerData, ignoring case, and throws on any other text.
@@ -95,13 +95,13 @@ public static class PlayerDataService {
         }
 
         UserDataRecord noAds;
-        resultData.TryGetValue("NoAds", out noAds);
+        resultData.TryGetValue(PlayerData.NO_ADS_KEY, out noAds);
         if (noAds != null) {
             playerData.noAds = Convert.ToBoolean(noAds.Value.ToString());
         }
 
         UserDataRecord analyticsData;
-        resultData.TryGetValue("AnalyticsData", out analyticsData);
+        resultData.TryGetValue(PlayerData.ANALYTICS_DATA_KEY, out analyticsData);
         if (analyticsData != null) {
             // JsonUtility fills only the fields AnalyticsData exposes to Unity serialization, and
             // JSON fields it does not know are ignored.
@@ -109,7 +109,7 @@ public static class PlayerDataService {
         }
 
         UserDataRecord settingsData;
-        resultData.TryGetValue("SettingsData", out settingsData);
+        resultData.TryGetValue(PlayerData.SETTINGS_DATA_KEY, out settingsData);
         if (settingsData != null) {
             playerData.settingsData = JsonUtility.FromJson<SettingsData>(settingsData.Value);
         }
