@@ -130,9 +130,7 @@ public class AudioSystem : Singleton<AudioSystem>
     {
         // Any non-music layer n uses sfxAudioSourceControllers[n - 1]. Layer 2, for example, uses
         // index 1, so the list needs an entry for every such layer.
-        var audioSourceController = audioLayer == AudioLayer.Music ? musicAudioSourceController : sfxAudioSourceControllers[(int) audioLayer - 1];
-
-        return audioSourceController;
+        return audioLayer == AudioLayer.Music ? musicAudioSourceController : sfxAudioSourceControllers[(int) audioLayer - 1];
     }
 
     #endregion

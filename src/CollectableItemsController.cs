@@ -42,7 +42,7 @@ public class CollectableItemsController : BaseMonoBehaviour
     #region GETTERS_SETTERS
 
     // Getters
-    public int TotalCheckpointsAmount => Enumerable.Count(this.collectableItemsControllers);
+    public int TotalCheckpointsAmount => this.collectableItemsControllers.Count;
 
     #endregion GETTERS_SETTERS
 

@@ -22,7 +22,7 @@ public class Currency
     {
         // A value of zero or less becomes 0. A positive value can still go below zero, e.g. 3
         // minus 5 gives -2.
-        this.value = (this.value > 0) ? this.value -= amount : 0;
+        this.value = (this.value > 0) ? this.value - amount : 0;
     }
 
     public void IncreaseValue(int amount)

@@ -35,9 +35,6 @@ public class IAPItemPanelController : BaseMonoBehaviour
 
 	private void ShowRewardImageTexture(string catalogIAPItemID)
 	{
-		Texture rewardImage = Resources.Load("IAPItemIcons/" + catalogIAPItemID) as Texture;
-
-
-		this.rewardImage.texture = rewardImage;
+		this.rewardImage.texture = Resources.Load("IAPItemIcons/" + catalogIAPItemID) as Texture;
 	}
 }

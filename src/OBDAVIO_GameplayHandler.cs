@@ -85,7 +85,7 @@ public class OBDAVIO_GameplayHandler : MonoBehaviour
 
 	void SpawnPlayer(int carIndex)
 	{
-		GameObject NewPlayer = (GameObject)Instantiate(OBDAVIO_PlayerVehicles.Instance.vehicles[carIndex].vehicle.gameObject, spawnPoint.position, spawnPoint.rotation);
+		GameObject NewPlayer = Instantiate(OBDAVIO_PlayerVehicles.Instance.vehicles[carIndex].vehicle.gameObject, spawnPoint.position, spawnPoint.rotation);
 		NewPlayer.SendMessage("EnableController", SendMessageOptions.DontRequireReceiver);
 		if (_dayType == DayType.night)
 		{

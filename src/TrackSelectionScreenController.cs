@@ -250,7 +250,7 @@ public class TrackSelectionScreenController : BaseMonoBehaviour
     public void OnRightButtonClick()
     {
         // Wraps from the last track to the first, for example index 2 with 3 images becomes 0.
-        currentTrackIndex = currentTrackIndex < CurrentTrackImages.Length - 1 ? currentTrackIndex + 1 : currentTrackIndex = 0;
+        currentTrackIndex = currentTrackIndex < CurrentTrackImages.Length - 1 ? currentTrackIndex + 1 : 0;
         ShowTrackPanelController();
     }
 

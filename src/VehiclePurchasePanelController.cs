@@ -21,7 +21,7 @@ public class VehiclePurchasePanelController : BaseMonoBehaviour
         base.Show();
 
         this.vehicle = vehicle;
-		nameText.text = vehicle.id.ToString();
+		nameText.text = vehicle.id;
 		priceText.text = vehicle.price.value.ToString();
 		// Removing before adding keeps a single listener across repeated Show calls.
 		buyVehicleButton.onClick.RemoveListener(InvokeBuyVehicleButtonClick);

@@ -11,7 +11,7 @@ public class VehiclePurchasingSystem {
     {
         var promise = new Promise<Item>();
         
-        InventoryService.PurchaseItem(vehicle.id.ToString(), vehicle.price.code, vehicle.price.value)
+        InventoryService.PurchaseItem(vehicle.id, vehicle.price.code, vehicle.price.value)
                 .Then(item => {
                     promise.Resolve(item);
                 })

@@ -35,6 +35,6 @@ public class VehicleSelectionPanelController : BaseMonoBehaviour
     public void Show(CatalogItem vehicleItem) {
         base.Show();
 
-        nameText.text = vehicleItem.id.ToString();
+        nameText.text = vehicleItem.id;
     }
 }
